@@ -31,7 +31,7 @@ public class CameraFollow : MonoBehaviour
 	public CameraRotation rotation;
 	public Vector3 currentTargetPosition;
 	public Vector3 currentLookPosition;
-	public Vector3 topDownRotation = new Vector3(-90, 0, 0);
+	public Vector3 topDownRotation = new Vector3(90, 0, 0);
 	public float maxTargetPosition = 15.0f;
 	public float cameraDistanceDamp = 0.5f;
 
