@@ -139,6 +139,7 @@ public class JobTests
 		zone.transform.position = new Vector3(0, 0, 10);
 		zone.transform.localScale = new Vector3(6, 4, 6);
 		CharacterBase character = Program.Spawn("A", Vector3.zero, false);
+		new GameObject("Untagged Box").AddComponent<BoxCollider>().transform.position = new Vector3(0, 0, 10);
 		follow.SetTarget(character);
 		Walk(character, 0, 10);
 		Assert.Same(zone, character.cameraZone);
