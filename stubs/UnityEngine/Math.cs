@@ -93,11 +93,21 @@ namespace UnityEngine
 			get
 			{
 				Vector3 f = Rotate(new Vector3(0, 0, 1)), r = Rotate(new Vector3(1, 0, 0)), u = Rotate(Vector3.up);
-				double flat = Math.Sqrt(f.x * f.x + f.z * f.z);
-				if(flat < 1e-6)
-					return new Vector3(Degrees(-f.y, flat), Degrees(-r.z, r.x), 0);
-				return new Vector3(Degrees(-f.y, flat), Degrees(f.x, f.z), Degrees(r.y, u.y));
+				Vector3 angles = Heading(f);
+				if(f.x * f.x + f.z * f.z < 1e-12)
+					angles.y = Degrees(-r.z, r.x);
+				else
+					angles.z = Degrees(r.y, u.y);
+				return angles;
 			}
+		}
+		
+		/// <summary>
+		/// The pitch and yaw that turn +Z toward the direction, with no roll.
+		/// </summary>
+		static Vector3 Heading(Vector3 f)
+		{
+			return new Vector3(Degrees(-f.y, Math.Sqrt(f.x * f.x + f.z * f.z)), Degrees(f.x, f.z), 0);
 		}
 		
 		static float Degrees(double y, double x)
@@ -110,8 +120,7 @@ namespace UnityEngine
 		{
 			if(forward == Vector3.zero)
 				return identity;
-			double flat = Math.Sqrt(forward.x * forward.x + forward.z * forward.z);
-			return Euler(new Vector3(Degrees(-forward.y, flat), Degrees(forward.x, forward.z), 0));
+			return Euler(Heading(forward));
 		}
 		
 		public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
