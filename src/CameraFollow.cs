@@ -316,9 +316,7 @@ public class CameraFollow : MonoBehaviour
 		{
 			currentTargetPosition = Vector3.Lerp(cameraTransform.position, targetPos, Time.smoothDeltaTime * followDamp);
 					
-			// Blends Euler angles as vectors; a wrap from 359 to 0 degrees can turn the long way
-			// round.
-			cameraTransform.eulerAngles = Vector3.Slerp(cameraTransform.eulerAngles, topDownRotation, Time.smoothDeltaTime * lookDamp);
+			cameraTransform.rotation = Quaternion.Slerp(cameraTransform.rotation, Quaternion.Euler(topDownRotation), Time.smoothDeltaTime * lookDamp);
 			cameraTransform.position = currentTargetPosition;
 		}
 	}
@@ -347,7 +345,7 @@ public class CameraFollow : MonoBehaviour
 			currentLookPosition = Vector3.Lerp(currentLookPosition, (targetPos + look), Time.smoothDeltaTime * lookDamp);
 			currentTargetPosition = Vector3.Lerp(cameraTransform.position, currentLookPosition, Time.smoothDeltaTime * followDamp);
 					
-			cameraTransform.eulerAngles = Vector3.Slerp(cameraTransform.eulerAngles, topDownRotation, Time.smoothDeltaTime * lookDamp);
+			cameraTransform.rotation = Quaternion.Slerp(cameraTransform.rotation, Quaternion.Euler(topDownRotation), Time.smoothDeltaTime * lookDamp);
 			cameraTransform.position = currentTargetPosition;
 		}
 	}

@@ -94,17 +94,33 @@ public class JobTests
 		Facing(facingX, facingY, facingZ, follow.transform);
 	}
 	
-	[Fact]
-	public void Job1_TopDownLooksStraightDownAndStays()
+	[Theory]
+	[InlineData(CameraMode.TOP_DOWN, 3)]
+	[InlineData(CameraMode.TOP_DOWN_LOOK, 4)]
+	public void Job1_TopDownLooksStraightDownAndStays(CameraMode mode, float z)
 	{
 		CameraFollow follow = Program.MakeCamera();
-		follow.mode = CameraMode.TOP_DOWN;
+		follow.mode = mode;
 		follow.SetTarget(Program.Spawn("A", new Vector3(3, 0, 4), false));
 		Run(1);
-		Near(new Vector3(3, 10, 3), follow.transform.position);
+		Near(new Vector3(3, 10, z), follow.transform.position);
 		Facing(0, -1, 0, follow.transform);
 		Run(50);
-		Near(new Vector3(3, 10, 3), follow.transform.position);
+		Near(new Vector3(3, 10, z), follow.transform.position);
+		Facing(0, -1, 0, follow.transform);
+		
+		// Back from an angled view whose yaw is near the wrap, the camera turns down and never away.
+		follow.mode = CameraMode.ANGLED;
+		follow.rotation = CameraRotation.RIGHT;
+		Run(20);
+		follow.mode = mode;
+		float lastY = follow.transform.forward.y;
+		for(int frame = 0; frame < 100; frame++)
+		{
+			Run(1);
+			Assert.True(follow.transform.forward.y <= lastY + 0.001f, "turned away from straight down at " + follow.transform.forward);
+			lastY = follow.transform.forward.y;
+		}
 		Facing(0, -1, 0, follow.transform);
 	}
 	

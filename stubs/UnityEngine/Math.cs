@@ -74,7 +74,7 @@ namespace UnityEngine
 		/// <summary>
 		/// Turns about Z, then X, then Y, by angles in degrees.
 		/// </summary>
-		internal static Quaternion Euler(Vector3 e)
+		public static Quaternion Euler(Vector3 e)
 		{
 			const float rad = MathF.PI / 180;
 			return new Quaternion(N.Quaternion.CreateFromYawPitchRoll(e.y * rad, e.x * rad, e.z * rad));
