@@ -26,10 +26,9 @@ public class CameraZone : MonoBehaviour
 	
 	void OnTriggerExit(Collider obj)
 	{
-		if(obj.tag == "Player")
+		// Only this zone is cleared, so a neighbouring zone entered meanwhile stays.
+		if(obj.tag == "Player" && obj.gameObject.GetComponent<CharacterBase>().cameraZone == this)
 		{
-			// Exit always clears the zone, even when the character has already entered a
-			// neighbouring zone, so overlapping zones can leave it null.
 			obj.gameObject.GetComponent<CharacterBase>().cameraZone = null; 
 		}
 	}
