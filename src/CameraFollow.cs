@@ -234,8 +234,7 @@ public class CameraFollow : MonoBehaviour
 			currentLookPosition = fwd;
 			currentTargetPosition = targetPos;
 			cameraTransform.position = currentTargetPosition;
-			Quaternion newRot = Quaternion.LookRotation(currentLookPosition - cameraTransform.position);
-			cameraTransform.rotation = newRot;
+			cameraTransform.rotation = Quaternion.LookRotation(currentLookPosition - cameraTransform.position);
 		}
 		else
 		{
@@ -281,8 +280,7 @@ public class CameraFollow : MonoBehaviour
 			currentLookPosition = fwd;
 			currentTargetPosition = targetPos;
 			cameraTransform.position = currentTargetPosition;
-			Quaternion newRot = Quaternion.LookRotation(currentLookPosition - cameraTransform.position);
-			cameraTransform.rotation = newRot;
+			cameraTransform.rotation = Quaternion.LookRotation(currentLookPosition - cameraTransform.position);
 		}
 		else
 		{
